@@ -31,6 +31,14 @@ public class Door : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// "Open" makes the door a trigger that the player can walk into; "Shut" makes it solid again.
+    /// </summary>
+    public virtual void OpenShut(string state)
+    {
+        collider.isTrigger = state == "Open";
+    }
+
     public virtual void Main()
     {
     }
