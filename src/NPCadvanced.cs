@@ -171,9 +171,8 @@ public class NPCadvanced : MonoBehaviour
             yield break;
         }
 
-        // The ray length is the distance from origin, not the step length, so the check can reach
-        // further than the move itself.
-        if (Physics.Raycast(transform.position, (Vector3) rayDir, dist))
+        // The ray spans the step itself, so no solid collider on the way is walked through.
+        if (Physics.Raycast(transform.position, (Vector3) rayDir, targetFloat))
         {
             print("returning...          Reason: Collision");
             returned = true;
