@@ -44,7 +44,7 @@ public class GameTests
     {
         // The second space, in level 1 with nobody near, neither reloads nor opens the text box.
         Assert.Equal(new[] { "level 0", "level 1", "quit" }, Play("space;wait 0.2;space;wait 0.2;escape;space"));
-        Assert.False(Find("TextBox").GetComponent<Text>().isActive);
+        Assert.False(Box().isActive);
     }
 
     [Fact]
