@@ -89,7 +89,7 @@ namespace UnityEngine
         /// <summary>Sends OnTriggerEnter or OnTriggerExit where a pair with a trigger starts or stops overlapping.</summary>
         internal static void Step()
         {
-            var colliders = Engine.objects.SelectMany(o => o.components.OfType<Collider>()).ToList();
+            var colliders = All().ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -117,14 +117,19 @@ namespace UnityEngine
         {
             if ((a.isTrigger || b.isTrigger) && a != null && b != null)
             {
-                a.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(s => Engine.Call(s, message, b));
-                b.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(s => Engine.Call(s, message, a));
+                a.gameObject.Deliver(message, b);
+                b.gameObject.Deliver(message, a);
             }
         }
 
         internal static IEnumerable<Collider> Solid()
         {
-            return Engine.objects.SelectMany(o => o.components.OfType<Collider>()).Where(c => !c.isTrigger);
+            return All().Where(c => !c.isTrigger);
+        }
+
+        static IEnumerable<Collider> All()
+        {
+            return Engine.objects.SelectMany(o => o.components.OfType<Collider>());
         }
 
         internal static bool Overlap(Vector3 min, Vector3 max, Collider other)

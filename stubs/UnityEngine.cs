@@ -224,18 +224,24 @@ namespace UnityEngine
             Send(methodName, value);
         }
 
-        /// <summary>Calls the method on every script of the object; one that nobody takes is reported.</summary>
+        /// <summary>A message that nobody takes is reported.</summary>
         void Send(string methodName, params object[] args)
+        {
+            if (!Deliver(methodName, args))
+            {
+                Console.Error.WriteLine("SendMessage " + methodName + " has no receiver!");
+            }
+        }
+
+        /// <summary>Calls the method on every script of the object; false where none has it.</summary>
+        internal bool Deliver(string methodName, params object[] args)
         {
             bool taken = false;
             foreach (var script in components.OfType<MonoBehaviour>().ToList())
             {
                 taken |= Engine.Call(script, methodName, args);
             }
-            if (!taken)
-            {
-                Console.Error.WriteLine("SendMessage " + methodName + " has no receiver!");
-            }
+            return taken;
         }
 
         public static GameObject FindWithTag(string tag)
