@@ -69,9 +69,15 @@ public class NPCadvanced : MonoBehaviour
             {
                 textBox.SendMessage("CloseBox");
                 textActive = false;
-                // Restarts wandering after the chat, because Search may have given up while
-                // textActive was set.
-                StartCoroutine_Auto(Search());
+                // Restarts wandering after the chat in place of any Search still under way, because
+                // Search may have given up while textActive was set. A move under way goes on and
+                // starts its own Search when it ends.
+                StopAllCoroutines();
+                returned = false;
+                if (!moving)
+                {
+                    StartCoroutine_Auto(Search());
+                }
                 progressCount = 0;
             }
         }
@@ -133,11 +139,10 @@ public class NPCadvanced : MonoBehaviour
         // exactly 0). Example: 2.3 becomes 3.
         targetFloat = Mathf.Ceil(targetFloat);
         float dir = UnityEngine.Random.Range((float) 0, (float) 4);
-        // Ceil maps the range to 1 through 4, one per direction. A result of exactly 0 matches no
-        // branch and leaves rayDir null.
+        // Ceil maps the range to 1 through 4, one per direction; a result of exactly 0 goes with 1.
         dir = Mathf.Ceil(dir);
         object rayDir = null;
-        if (dir == 1)
+        if (dir <= 1)
         {
             targetPoint = new Vector3(transform.position.x - targetFloat, transform.position.y, transform.position.z);
             rayDir = transform.TransformDirection(-Vector3.right);

@@ -288,6 +288,11 @@ namespace UnityEngine
             StartCoroutine(routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            Engine.coroutines.RemoveAll(c => c.owner == this);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);

@@ -112,6 +112,19 @@ public class GameTests
             Assert.False(Math.Abs(to[0] - 4) < 1 && Math.Abs(to[1] + 7) < 1, "NPCadvanced went through the wall");
             from = to;
         }
+
+        // Two cells left of its start, a step right past the start meets the wall beyond it.
+        var npc = Find("NPCadvanced").GetComponent<NPCadvanced>();
+        for (int i = 0; i < 200; i++)
+        {
+            npc.transform.position = new Vector3(1, 0, -7);
+            npc.moving = false;
+            var search = npc.Search();
+            while (search.MoveNext())
+            {
+            }
+            Assert.False(npc.moving && npc.targetPoint.x > 3, "NPCadvanced would walk through the wall");
+        }
     }
 
     [Fact]
