@@ -2,8 +2,6 @@ using System;
 
 using UnityEngine;
 
-using Boo.Lang.Runtime;
-
 /// <summary>
 /// A carried item that follows playerPoint on x and z at a fixed speed while held.
 /// </summary>
@@ -49,7 +47,7 @@ public class Key : MonoBehaviour
             playerGO.SendMessage("Pickup", gameObject);
             // While held, the collider becomes a trigger so the key does not block the player it
             // follows.
-            RuntimeServices.SetProperty(collider, "isTrigger", true);
+            collider.isTrigger = true;
         }
         else
         {
@@ -57,7 +55,7 @@ public class Key : MonoBehaviour
             {
                 isHeld = false;
                 playerGO.SendMessage("Pickup", gameObject);
-                RuntimeServices.SetProperty(collider, "isTrigger", false);
+                collider.isTrigger = false;
             }
         }
     }

@@ -16,12 +16,6 @@ namespace Boo.Lang.Runtime
             return Equals(lhs, rhs);
         }
 
-        /// <summary>Sets the named property of target by reflection.</summary>
-        public static void SetProperty(object target, string name, object value)
-        {
-            target.GetType().GetProperty(name).SetValue(target, value);
-        }
-
         static bool IsNumber(object value)
         {
             return value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint
