@@ -169,14 +169,12 @@ public class Daniel : MonoBehaviour
     /// </summary>
     public virtual IEnumerator Shake()
     {
-        float shakeX = 18.5f;
         Vector3 position = transform.position;
-        position.x = shakeX;
+        position.x = 18.5f;
         transform.position = position;
         yield return new WaitForSeconds(0.2f);
-        int restX = 18;
         position = transform.position;
-        position.x = restX;
+        position.x = 18;
         transform.position = position;
     }
 

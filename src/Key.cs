@@ -49,14 +49,11 @@ public class Key : MonoBehaviour
             // follows.
             collider.isTrigger = true;
         }
-        else
+        else if (isHeld)
         {
-            if (isHeld)
-            {
-                isHeld = false;
-                playerGO.SendMessage("Pickup", gameObject);
-                collider.isTrigger = false;
-            }
+            isHeld = false;
+            playerGO.SendMessage("Pickup", gameObject);
+            collider.isTrigger = false;
         }
     }
 

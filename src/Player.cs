@@ -268,8 +268,7 @@ public class Player : MonoBehaviour
     public virtual void Check()
     {
         RaycastHit left;
-        left = default(RaycastHit);
-        if (rigidbody.SweepTest(-Vector3.right, out left, (float) 1))
+        if (rigidbody.SweepTest(-Vector3.right, out left, 1))
         {
             Debug.DrawLine(transform.position, left.point);
             collisionCheck[0] = 1;
@@ -280,8 +279,7 @@ public class Player : MonoBehaviour
         }
 
         RaycastHit right;
-        right = default(RaycastHit);
-        if (rigidbody.SweepTest(Vector3.right, out right, (float) 1))
+        if (rigidbody.SweepTest(Vector3.right, out right, 1))
         {
             Debug.DrawLine(transform.position, right.point);
             collisionCheck[1] = 1;
@@ -292,8 +290,7 @@ public class Player : MonoBehaviour
         }
 
         RaycastHit up;
-        up = default(RaycastHit);
-        if (rigidbody.SweepTest(Vector3.forward, out up, (float) 1))
+        if (rigidbody.SweepTest(Vector3.forward, out up, 1))
         {
             Debug.DrawLine(transform.position, up.point);
             collisionCheck[2] = 1;
@@ -304,8 +301,7 @@ public class Player : MonoBehaviour
         }
 
         RaycastHit down;
-        down = default(RaycastHit);
-        if (rigidbody.SweepTest(-Vector3.forward, out down, (float) 1))
+        if (rigidbody.SweepTest(-Vector3.forward, out down, 1))
         {
             Debug.DrawLine(transform.position, down.point);
             collisionCheck[3] = 1;
@@ -337,29 +333,22 @@ public class Player : MonoBehaviour
             isHolding = true;
             heldItem = item;
         }
-        else
+        else if (isHolding)
         {
-            if (isHolding)
-            {
-                isHolding = false;
-                heldItem = null;
-            }
+            isHolding = false;
+            heldItem = null;
         }
     }
 
     public virtual void TextBox(bool status)
     {
-        bool @true = true;
-        if (status == @true)
+        if (status == true)
         {
             textActive = true;
         }
-        else
+        else if (!status)
         {
-            if (!status)
-            {
-                textActive = false;
-            }
+            textActive = false;
         }
     }
 

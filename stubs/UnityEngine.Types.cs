@@ -22,6 +22,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 zero => new Vector3(0, 0, 0);
+
         public static Vector3 right => new Vector3(1, 0, 0);
 
         public static Vector3 forward => new Vector3(0, 0, 1);
