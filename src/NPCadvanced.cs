@@ -169,7 +169,7 @@ public class NPCadvanced : MonoBehaviour
         float dist = Vector3.Distance(targetPoint, originPoint);
         // Example: origin x 0, current x 3, step +3 gives a target 6 away, which is at least 5, so
         // the step is rejected.
-        if (!(dist < allowedDistance))
+        if (dist >= allowedDistance)
         {
             print("returning...          Reason: Out of range");
             returned = true;
