@@ -177,8 +177,4 @@ public class Daniel : MonoBehaviour
         position.x = 18;
         transform.position = position;
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -38,8 +38,4 @@ public class Door : MonoBehaviour
     {
         collider.isTrigger = state == "Open";
     }
-
-    public virtual void Main()
-    {
-    }
 }

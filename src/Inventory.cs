@@ -15,8 +15,4 @@ public class Inventory : MonoBehaviour
     public virtual void Pickup(GameObject go)
     {
     }
-
-    public virtual void Main()
-    {
-    }
 }

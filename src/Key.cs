@@ -64,8 +64,4 @@ public class Key : MonoBehaviour
         playerGO.SendMessage("Pickup", gameObject);
         UnityEngine.Object.Destroy(gameObject);
     }
-
-    public virtual void Main()
-    {
-    }
 }

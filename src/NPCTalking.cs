@@ -60,8 +60,4 @@ public class NPCTalking : MonoBehaviour
     {
         canProgress = true;
     }
-
-    public virtual void Main()
-    {
-    }
 }

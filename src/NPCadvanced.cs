@@ -191,8 +191,4 @@ public class NPCadvanced : MonoBehaviour
             moving = true;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -351,8 +351,4 @@ public class Player : MonoBehaviour
             textActive = false;
         }
     }
-
-    public virtual void Main()
-    {
-    }
 }

@@ -63,8 +63,4 @@ public class e : MonoBehaviour
     {
         canProgress = true;
     }
-
-    public virtual void Main()
-    {
-    }
 }
