@@ -4,8 +4,6 @@ using UnityEngine;
 
 using System.Collections;
 
-using UnityScript.Lang;
-
 /// <summary>
 /// Scripted scene controller. Dialogue advances on progressCount, and section selects which script
 /// runs; section only ever increases.

@@ -62,6 +62,6 @@ public class Key : MonoBehaviour
         // Clears the player's hold first, on the assumption that this key is the item being held,
         // then removes the key.
         playerGO.SendMessage("Pickup", gameObject);
-        UnityEngine.Object.Destroy(gameObject);
+        Destroy(gameObject);
     }
 }
