@@ -134,35 +134,35 @@ public class NPCadvanced : MonoBehaviour
         // Waits 2 to 7 seconds between wander attempts.
         yield return new WaitForSeconds(UnityEngine.Random.Range(2f, 7f));
         print("Finsh yield");
-        float targetFloat = UnityEngine.Random.Range(0f, allowedDistance);
+        float step = UnityEngine.Random.Range(0f, allowedDistance);
         // Ceil makes the step a whole number from 1 to allowedDistance (0 only if Range returns
         // exactly 0). Example: 2.3 becomes 3.
-        targetFloat = Mathf.Ceil(targetFloat);
+        step = Mathf.Ceil(step);
         float dir = UnityEngine.Random.Range(0f, 4f);
         // Ceil maps the range to 1 through 4, one per direction; a result of exactly 0 goes with 1.
         dir = Mathf.Ceil(dir);
         Vector3 rayDir = Vector3.zero;
         if (dir <= 1)
         {
-            targetPoint = new Vector3(transform.position.x - targetFloat, transform.position.y, transform.position.z);
+            targetPoint = new Vector3(transform.position.x - step, transform.position.y, transform.position.z);
             rayDir = transform.TransformDirection(-Vector3.right);
         }
 
         if (dir == 2)
         {
-            targetPoint = new Vector3(transform.position.x + targetFloat, transform.position.y, transform.position.z);
+            targetPoint = new Vector3(transform.position.x + step, transform.position.y, transform.position.z);
             rayDir = transform.TransformDirection(Vector3.right);
         }
 
         if (dir == 3)
         {
-            targetPoint = new Vector3(transform.position.x, transform.position.y, transform.position.z + targetFloat);
+            targetPoint = new Vector3(transform.position.x, transform.position.y, transform.position.z + step);
             rayDir = transform.TransformDirection(Vector3.forward);
         }
 
         if (dir == 4)
         {
-            targetPoint = new Vector3(transform.position.x, transform.position.y, transform.position.z - targetFloat);
+            targetPoint = new Vector3(transform.position.x, transform.position.y, transform.position.z - step);
             rayDir = transform.TransformDirection(-Vector3.forward);
         }
 
@@ -177,7 +177,7 @@ public class NPCadvanced : MonoBehaviour
         }
 
         // The ray spans the step itself, so no solid collider on the way is walked through.
-        if (Physics.Raycast(transform.position, rayDir, targetFloat))
+        if (Physics.Raycast(transform.position, rayDir, step))
         {
             print("returning...          Reason: Collision");
             returned = true;
